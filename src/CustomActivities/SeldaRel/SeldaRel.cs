@@ -9,7 +9,6 @@ using System.Text;
 using System.Workflow.ComponentModel;
 using System.Workflow.ComponentModel.Compiler;
 using System.Workflow.ComponentModel.Design;
-using System.Workflow.ComponentModel.Serialization;
 using Calbevex.BELVIZA.Core;
 using Calbevex.BELVIZA.Utilities;
 using Calbevex.BELVIZA.Licensing;

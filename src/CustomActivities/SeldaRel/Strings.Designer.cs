@@ -48,7 +48,7 @@ namespace Calbevex.BELVIZA.CustomActivities.SeldaRel {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The image used to generate a fingerprint template..
+        ///   Looks up a localized string similar to Determines if the workflow automatically proceeds to the next step (yes), or shows the next button (no)..
         /// </summary>
         internal static string AutoNextDesc {
             get {
@@ -152,6 +152,15 @@ namespace Calbevex.BELVIZA.CustomActivities.SeldaRel {
         internal static string InputImagesName {
             get {
                 return ResourceManager.GetString("InputImagesName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Options.
+        /// </summary>
+        internal static string OptionsCategory {
+            get {
+                return ResourceManager.GetString("OptionsCategory", resourceCulture);
             }
         }
         
