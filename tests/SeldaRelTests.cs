@@ -6,7 +6,6 @@ using System.IO;
 using System.Workflow.ComponentModel;
 using System.Workflow.ComponentModel.Compiler;
 using Calbevex.BELVIZA.Core;
-using Calbevex.BELVIZA.CustomActivities.SeldaRel;
 using Xunit;
 
 namespace Calbevex.BELVIZA.CustomActivities.Tests
