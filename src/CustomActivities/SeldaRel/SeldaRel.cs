@@ -228,8 +228,7 @@ namespace Calbevex.BELVIZA.CustomActivities.SeldaRel
             // A new generator is created for each image; fingerID is not passed on, so the
             // template does not depend on the finger code.
             var idst = new IDSTemplate();
-            byte[] t = idst.GenerateTemplate(bmpBytes);
-            return t;
+            return idst.GenerateTemplate(bmpBytes);
         }
 
     }
