@@ -87,16 +87,10 @@ namespace System.Workflow.ComponentModel.Compiler
         public ValidationError(string errorText, int errorNumber, bool isWarning, string propertyName)
         {
             ErrorText = errorText;
-            ErrorNumber = errorNumber;
-            IsWarning = isWarning;
             PropertyName = propertyName;
         }
 
         public string ErrorText { get; }
-
-        public int ErrorNumber { get; }
-
-        public bool IsWarning { get; }
 
         public string PropertyName { get; }
     }
