@@ -10,12 +10,13 @@ namespace Calbevex.BELVIZA.Utilities
     public class IDSTemplate
     {
         private const int Grid = 8;
+        private const int HeaderLength = 8;
 
         public byte[] GenerateTemplate(byte[] bmpFile)
         {
             using (var bitmap = new Bitmap(new MemoryStream(bmpFile)))
             {
-                var template = new byte[8 + Grid * Grid];
+                var template = new byte[HeaderLength + Grid * Grid];
                 BitConverter.GetBytes(bitmap.Width).CopyTo(template, 0);
                 BitConverter.GetBytes(bitmap.Height).CopyTo(template, 4);
                 var sums = new long[Grid * Grid];
@@ -33,7 +34,7 @@ namespace Calbevex.BELVIZA.Utilities
                 }
 
                 for (int cell = 0; cell < sums.Length; cell++)
-                    template[8 + cell] = (byte)(counts[cell] == 0 ? 0 : sums[cell] / counts[cell]);
+                    template[HeaderLength + cell] = (byte)(counts[cell] == 0 ? 0 : sums[cell] / counts[cell]);
 
                 return template;
             }
